@@ -1,0 +1,8 @@
+namespace GEPL
+{
+    using System.Windows;
+
+    public partial class App : Application
+    {
+    }
+}

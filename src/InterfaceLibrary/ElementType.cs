@@ -1,0 +1,13 @@
+namespace GEPL.InterfaceLibrary
+{
+    /// <summary>
+    /// How a block moves the indentation in Project.GetCodeFromElements.
+    /// </summary>
+    public enum ElementType
+    {
+        If,
+        Else,
+        End,
+        Other
+    }
+}
