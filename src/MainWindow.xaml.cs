@@ -1,6 +1,8 @@
 namespace GEPL
 {
     using System.Collections.Generic;
+    using System.IO;
+    using System.Runtime.Serialization.Formatters.Binary;
     using System.Windows;
     using System.Windows.Controls;
 
@@ -11,6 +13,8 @@ namespace GEPL
     using GEPL.Projects;
     using GEPL.Projects.UserControls;
     using GEPL.ViewModels;
+
+    using Microsoft.Win32;
 
     /// <summary>
     /// Shows the current project, which is also the DataContext: its blocks, its output control,
@@ -59,6 +63,48 @@ namespace GEPL
 
             TurtleControl control = new TurtleControl();
             ShowProject(new TurtleProject(control.GetTurtle(settings)) { TurtleProjectSettings = settings }, control);
+        }
+
+        private void Save_Click(object sender, RoutedEventArgs e)
+        {
+            SaveFileDialog dialog = new SaveFileDialog();
+            if (dialog.ShowDialog(this) != true) { return; }
+
+            using (FileStream stream = File.Create(dialog.FileName))
+            {
+                new BinaryFormatter().Serialize(stream, project);
+            }
+        }
+
+        /// <summary>
+        /// A loaded project gets what the stream does not hold: an output control, and each block's
+        /// user control.
+        /// </summary>
+        private void Open_Click(object sender, RoutedEventArgs e)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            if (dialog.ShowDialog(this) != true) { return; }
+
+            Project opened;
+            using (FileStream stream = File.OpenRead(dialog.FileName))
+            {
+                opened = (Project)new BinaryFormatter().Deserialize(stream);
+            }
+
+            foreach (Element element in opened.Elements) { element.InitializeUserControlInstance(); }
+
+            if (opened is TurtleProject turtleProject)
+            {
+                TurtleControl control = new TurtleControl();
+                turtleProject.Init(control.GetTurtle(turtleProject.TurtleProjectSettings));
+                ShowProject(opened, control);
+            }
+            else
+            {
+                ConsoleControl control = new ConsoleControl();
+                ((ConsoleProject)opened).Init(control.GetOutputConsole());
+                ShowProject(opened, control);
+            }
         }
 
         private void Add_Click(object sender, RoutedEventArgs e)

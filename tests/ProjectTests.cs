@@ -2,7 +2,10 @@ namespace GEPL.Tests
 {
     using System;
     using System.Collections.ObjectModel;
+    using System.Drawing;
+    using System.IO;
     using System.Runtime.Serialization;
+    using System.Runtime.Serialization.Formatters.Binary;
 
     using GEPL.Elements;
     using GEPL.InterfaceLibrary;
@@ -53,6 +56,26 @@ namespace GEPL.Tests
             TurtleProject project = LoadedProject(new EndElement(), new CodeElement { Code = "a = 1" });
 
             Assert.Equal("a = 1" + Environment.NewLine, project.GetCodeFromElements());
+        }
+
+        [Fact]
+        public void ASavedProjectOpensWithItsBlocksAndSettings()
+        {
+            TurtleProject project = LoadedProject(
+                new IfElement { Condition = "x > 1" },
+                new CodeElement { Code = "Turtle.GoForward(100)" },
+                new ElseElement(),
+                new EndElement());
+            project.TurtleProjectSettings = new TurtleProjectSettingsModel { Width = 300, Height = 200, PenColor = Color.Red, BgColor = Color.Black };
+
+            MemoryStream stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, project);
+            stream.Position = 0;
+            TurtleProject opened = (TurtleProject)new BinaryFormatter().Deserialize(stream);
+
+            Assert.Equal(project.GetCodeFromElements(), opened.GetCodeFromElements());
+            TurtleProjectSettingsModel settings = opened.TurtleProjectSettings;
+            Assert.Equal((300, 200, Color.Red, Color.Black), (settings.Width, settings.Height, settings.PenColor, settings.BgColor));
         }
     }
 }
