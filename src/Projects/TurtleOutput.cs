@@ -67,9 +67,14 @@ namespace GEPL.Projects
             var bm = Bitmap.GetHbitmap();
             BitmapSizeOptions bmsizeoptions = BitmapSizeOptions.FromEmptyOptions();
             imageControl.Source = Imaging.CreateBitmapSourceFromHBitmap(bm, IntPtr.Zero, Int32Rect.Empty, bmsizeoptions);
+            // The image source holds its own copy, so the handle that GetHbitmap made is freed.
+            DeleteObject(bm);
             imageControl.InvalidateMeasure();
             imageControl.InvalidateVisual();
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        static extern bool DeleteObject(IntPtr hObject);
 
         public void PenUp()
         {
