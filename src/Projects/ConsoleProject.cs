@@ -5,16 +5,16 @@ namespace GEPL.Projects
     [Serializable]
     internal class ConsoleProject : Project
     {
-        private ConsoleOutput cONSOLEOutput;
+        private ConsoleOutput output;
 
         public ConsoleOutput Output
         {
-            get => cONSOLEOutput;
+            get => output;
             set
             {
-                if (cONSOLEOutput == value) { return; }
+                if (output == value) { return; }
 
-                cONSOLEOutput = value;
+                output = value;
                 OnPropertyChanged("Output");
             }
         }
