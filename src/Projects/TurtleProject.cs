@@ -4,8 +4,6 @@ using Microsoft.Scripting;
 using Microsoft.Scripting.Hosting;
 using System.Drawing;
 using GEPL.Projects;
-using System;
-using System.Drawing;
 using System.Windows.Controls;
 
 namespace GEPL.Projects
